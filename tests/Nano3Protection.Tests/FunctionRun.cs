@@ -1,5 +1,4 @@
 using DD.FM;
-using Nano3Protection;
 using Nano3ProtectionExample;
 using ParametersManager.Architecture;
 using System;
