@@ -104,7 +104,7 @@ namespace Nano3Protection.Tests
                     Assert.True(dialog.ClientRectangle.Contains(control.Bounds), control.Name + " is outside the dialog");
                     Assert.DoesNotContain(controls, other => other != control && other.Bounds.IntersectsWith(control.Bounds));
                 }
-                run.Press(box => box.Close());
+                run.Press(shown => shown.Close());
                 Assert.True(run.Result());
             }
         }
