@@ -8,13 +8,6 @@ namespace GUILibraryInterfaces.DialogBox
     {
         ConfirmCancel
     }
-
-    /// <summary>
-    /// Result carried in a dialog box's user data; Nano3Protection names no value of it
-    /// </summary>
-    public enum DialogBoxResult
-    {
-    }
 }
 
 namespace GUILibraryInterfaces.Common.PropertyModel

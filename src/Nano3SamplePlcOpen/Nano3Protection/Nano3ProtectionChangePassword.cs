@@ -337,7 +337,6 @@ namespace Nano3Protection
         void ShowError()
         {
             this.CleanDialogBox();
-            DialogBoxResult dialogBoxResult = (DialogBoxResult)((object[])this.Result)[ARG_ERROR_INDEX];
             if ((error & PREVIOUS_PASSWORD_INCORRECT) == PREVIOUS_PASSWORD_INCORRECT)
             {
                 this.previousPasswordError.Text = Resources.tapedPswDiffError;
